@@ -42,6 +42,7 @@ namespace SELVARIA.AuthorPoint.CM.Rebuild.HTML.PPT2HTMLXP
 			// Duplicate entries in pinSlides make TotalSlides larger than the number of slides
 			// actually reported.
 			e.TotalSlides=pinSlides.Length;
+			currentSlideBeingProcessed=0;
 			//If path of PPT file is wrong code will break so put a try and catch statement
 			try
 			{
@@ -131,9 +132,7 @@ namespace SELVARIA.AuthorPoint.CM.Rebuild.HTML.PPT2HTMLXP
 				if (pinIndex == pinSlides[count])
 				{
 					// Counts only the chosen slides that are reached, so CurrentSlide runs
-					// 1..TotalSlides while CurrentSlideIndex holds the real slide number. The
-					// counter is never reset, so a second Convert call on the same instance keeps
-					// counting from where the first stopped.
+					// 1..TotalSlides while CurrentSlideIndex holds the real slide number.
 					currentSlideBeingProcessed++;
 					e.CurrentSlide=currentSlideBeingProcessed;
 					e.CurrentSlideIndex=pinIndex;
