@@ -1,5 +1,7 @@
 // A plain stand-in for PowerPoint and its interop assemblies, which only reach PowerPoint over COM:
 // it opens a .pptx, keeps the pictures added to its slides and publishes slides as plain HTML pages.
+using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -63,7 +65,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 		public PageSetup PageSetup=new PageSetup();
 		public Slides Slides=new Slides();
 		public PublishObjects PublishObjects;
-		public Presentation(){ PublishObjects=new PublishObjects{ publishObject=new PublishObject{ presentation=this } }; }
+		internal Presentation(){ PublishObjects=new PublishObjects{ publishObject=new PublishObject{ presentation=this } }; }
 		public void Close(){ owner.open.Remove(this); }
 	}
 	public class WebOptions
@@ -98,10 +100,11 @@ namespace Microsoft.Office.Interop.PowerPoint
 		public Shape AddPicture(string FileName,MsoTriState LinkToFile,MsoTriState SaveWithDocument,float Left,float Top,float Width,float Height)
 		{
 			// PNG is the one format read: bytes 16..23 of its header hold width and height in pixels.
+			string pszPath=Path.GetFullPath(Application.LocalPath(FileName));
 			byte[] header=new byte[24];
-			using(FileStream stream=File.OpenRead(Application.LocalPath(FileName))){ stream.ReadExactly(header); }
-			Shape shape=new Shape{ Path=Path.GetFullPath(Application.LocalPath(FileName)), Left=Left, Top=Top, Width=Width, Height=Height,
-				OriginalWidth=header[16]<<24|header[17]<<16|header[18]<<8|header[19], OriginalHeight=header[20]<<24|header[21]<<16|header[22]<<8|header[23] };
+			using(FileStream stream=File.OpenRead(pszPath)){ stream.ReadExactly(header); }
+			Shape shape=new Shape{ Path=pszPath, Left=Left, Top=Top, Width=Width, Height=Height,
+				OriginalWidth=BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(16)), OriginalHeight=BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(20)) };
 			list.Add(shape);
 			return shape;
 		}
